@@ -81,8 +81,9 @@ public class Attack : MonoBehaviour
                                                               // Pas De orientatie van de richting aan
         if (_orientation != Vector3.zero)
         {
-            // A set orientation replaces forward as the base direction before the cone rotation.
-            direction = coneDirection * _orientation;
+            // A set orientation, a world direction, replaces forward and is turned only by the
+            // cone's starting angle.
+            direction = rotationL * _orientation;
         }
         // Rays start 0.4 above the pivot so they clear the ground.
         Vector3 origin = transform.position + 0.4f * transform.up;

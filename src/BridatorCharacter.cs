@@ -18,6 +18,8 @@ public class BridatorCharacter : Attack {
     protected new void Update()
     {
         base.Update();
+        if (_lineRenderer != null && _lineRenderer.enabled)
+            UpdateLineVisual();
     }
 
     /// <summary>

@@ -7,6 +7,7 @@ using UnityEngine;
 public class CarpetBomb : Attack {
 
     private float _elapsedTime = 0f;
+    private bool _exploded;
     public bool showRadius;
     public float explodeAfter = 5f;
     public float explodeRadius = 10f;
@@ -29,10 +30,10 @@ public class CarpetBomb : Attack {
     private void Update()
     {
         _elapsedTime += Time.deltaTime;
-        // DefaultAttack keeps firing every frame until DestroySelf runs 0.12 seconds later, so
-        // Explode may run more than once.
-        if (_elapsedTime > explodeAfter)
+        // Explodes once; the light still shows until DestroySelf runs 0.12 seconds later.
+        if (_elapsedTime > explodeAfter && !_exploded)
         {
+            _exploded = true;
             DefaultAttack();
         }
 

@@ -56,6 +56,11 @@ public class GamepadController : Controller {
             if(_attack.UltimateAttackMedium())
                 (_unit as HeroUnit).playAttack();
         }
+        if(button3_down)
+        {
+            if(_attack.UltimateAttackSuper())
+                (_unit as HeroUnit).playAttack();
+        }
         // Holding Start runs the entry timer and releasing stops it; Select does the same for
         // exit.
         if (button9_down) {

@@ -49,9 +49,9 @@ public class NewsCast : MonoBehaviour {
 			text = text.Substring(1, text.Length - 1);
 			screentxt += currentChar;
 			// keep screentxt only the right size
-			if(screentxt.Length > 50){
-				// Drops the oldest character once past 50, giving a fixed-width window that
-				// scrolls left.
+			while(screentxt.Length > 50){
+				// Drops the oldest characters past 50, giving a fixed-width window that scrolls
+				// left.
 				screentxt = screentxt.Substring(1, screentxt.Length - 1);
 			}
 			if(text.Length == 0){

@@ -7,9 +7,7 @@ public class SplashFade : MonoBehaviour
 
 	void Start ()
     {
-        // Destroy runs at the end of this frame, before the two second invoke can fire.
         Invoke("StartFade", 2);
-        Destroy(gameObject);
 	}
 
     void StartFade()

@@ -6,6 +6,7 @@ using UnityEngine;
 public class TimeBomb : Attack {
 
     private float _elapsedTime = 0f;
+    private bool _exploded;
     public bool showRadius;
     public float explodeAfter = 5f;
     public float explodeRadius = 10f;
@@ -27,9 +28,10 @@ public class TimeBomb : Attack {
     private void Update()
     {
         _elapsedTime += Time.deltaTime;
-        // This check repeats every frame until the destroy 0.12 seconds later, so hits can repeat.
-        if (_elapsedTime > explodeAfter)
+        // Explodes once; the light still shows until DestroySelf runs 0.12 seconds later.
+        if (_elapsedTime > explodeAfter && !_exploded)
         {
+            _exploded = true;
             DefaultAttack();
         }
 

@@ -171,6 +171,9 @@ namespace UnityEngine
                     {
                         string line = go.name + " " + go.transform.position.ToString("F2");
                         if (c is SpriteRenderer s && s.sprite != null) line += " " + s.sprite.name;
+                        float scale = 1;
+                        for (Transform t = go.transform; t != null; t = t.parent) scale *= t.localScale.x;
+                        if (scale < 0) line += " mirrored";
                         if (c is LineRenderer l) line += " line " + l.positions[0].ToString("F2") + " to " + l.positions[1].ToString("F2");
                         output.WriteLine(line);
                     }
