@@ -86,7 +86,7 @@ public static class Program
         Make("Dive 2", 5, 4, submarineNodes.transform);
         Make("Dive 3", 0, -3, submarineNodes.transform);
 
-        GameObject building = Make("Building", 5, 2);
+        GameObject building = Make("Building", 3, 3);
         building.AddComponent<MeshRenderer>();
         building.AddComponent<SphereCollider>().radius = 1;
         building.AddComponent<BuildingUnit>();
