@@ -121,4 +121,99 @@ public class JobTests
         Assert.Equal(run.Position(1, "Building"), run.Position(2, "Building"));
         Assert.Equal(6, run.Lines(2, "Bullet(Clone)").Count(line => StartRun.Position(line).x == -3));
     }
+
+    [Fact]
+    public void HitsPushAndHurtTheHeroWhoIsKnockedOutForTwoSecondsAndComesBackAtFullHealth()
+    {
+        var run = new StartRun(StartRun.Join("1") + Every(0.25f, 12) + ";down D;wait 1;up D;show;wait 1.5" + Every(1, 5));
+
+        Assert.Contains(run.screens.Take(11), screen => screen.Any(l => l.StartsWith("Hero 1 ") && (l.Contains("MeleeHero_4") || l.Contains("MeleeHero_5"))));
+        Assert.NotEqual(run.Position(0, "Hero 1"), run.Position(10, "Hero 1"));
+        Assert.Matches("^MeleeHero_[23]$", run.Sprite(11, "Hero 1"));
+        Assert.Matches("^MeleeHero_[23]$", run.Sprite(12, "Hero 1"));
+        Assert.True(run.Position(12, "Hero 1").x < run.Position(11, "Hero 1").x + 0.2f);
+        for (int i = 13; i < 18; i++) Assert.DoesNotMatch("^MeleeHero_[23]$", run.Sprite(i, "Hero 1"));
+    }
+
+    [Fact]
+    public void MeleeEnemiesOfEveryKindChaseTheNearestHeroAndStrikeWithinOneUnit()
+    {
+        var run = new StartRun(StartRun.Wave + ";" + StartRun.Join("5") + Every(0.25f, 5));
+
+        Vector3 hero = run.Position(0, "Hero 5");
+        string[] before = run.screens[0].Where(IsEnemy).ToArray(), after = run.screens[3].Where(IsEnemy).ToArray();
+        Assert.Equal(new[] { "alien", "tank", "bee" }, new[] { "alien", "tank", "bee" }.Where(kind => before.Any(l => l.StartsWith(kind))));
+        for (int i = 0; i < before.Length; i++)
+            Assert.True(Vector3.Distance(StartRun.Position(after[i]), hero) < Vector3.Distance(StartRun.Position(before[i]), hero) - 1);
+        Assert.Equal(hero, run.Position(3, "Hero 5"));
+        Assert.NotEqual(hero, run.Position(4, "Hero 5"));
+        Assert.Equal("BridatorHero_4 mirrored", run.Sprite(4, "Hero 5"));
+        Assert.Contains(run.screens[4].Where(IsEnemy), l => Vector3.Distance(StartRun.Position(l), hero) < 1.2f);
+    }
+
+    [Fact]
+    public void PlanesCloseToFourUnitsAndShootBulletsThatHit()
+    {
+        var run = new StartRun(StartRun.Wave + ";" + StartRun.Wave + ";" + StartRun.Join("5") + Every(0.1f, 9));
+
+        Vector3 hero = run.Position(0, "Hero 5");
+        int shot = run.screens.FindIndex(screen => screen.Any(l => l.StartsWith("Bullet(Clone)")));
+        Assert.InRange(Vector3.Distance(run.Position(shot, "plane2"), hero), 3.3f, 4.1f);
+        Assert.True(Vector3.Distance(run.Position(shot - 1, "plane2"), run.Position(shot, "plane2")) < 0.05f);
+        Assert.Equal(hero, run.Position(shot, "Hero 5"));
+        Assert.Equal("BridatorHero_4 mirrored", run.Sprite(shot + 1, "Hero 5"));
+        Assert.Empty(run.Lines(shot + 1, "Bullet(Clone)"));
+    }
+
+    [Fact]
+    public void AKilledEnemyGoesAndTheCounterCountsIt()
+    {
+        var run = new StartRun(StartRun.Wave + ";" + StartRun.Join("5") + Every(0.25f, 6));
+
+        Assert.Equal("Counter: Aliens Killed: 0", run.Line(4, "Counter"));
+        Assert.Equal("Counter: Aliens Killed: 1", run.Line(5, "Counter"));
+        Assert.Equal(run.screens[4].Count(IsEnemy) - 1, run.screens[5].Count(IsEnemy));
+    }
+
+    [Fact]
+    public void RForcesTheNextWaveWhichStartsOverAfterTheLastAndEachIsAnnounced()
+    {
+        var run = new StartRun(string.Join(";", Enumerable.Repeat(StartRun.Wave, 5)) + Every(1, 20));
+
+        string[] waves = run.output.Split('\n').Where(l => l.Contains("Spawning wave") || l.Contains("No more waves")).ToArray();
+        Assert.Equal(new[] { "First contact", "Heavy metal", "Air raid", "Deep trouble", "Sky fall", "No more waves", "First contact" },
+            waves.Select(l => l.Split(": ").Last().Replace("</color>", "").Replace(" left, starting from first wave", "")));
+        Assert.Contains(run.screens, screen => screen.Any(l => l.StartsWith("NewsCast") && l.Contains("-- Air raid  --")));
+        Assert.Contains(run.screens, screen => screen.Any(l => l.StartsWith("NewsCast") && l.Contains("Alien tanks and bees")));
+    }
+
+    [Fact]
+    public void TheTickerScrollsOneCharacterATenthInAFiftyCharacterWindowWithIdleHeadlines()
+    {
+        var run = new StartRun("wait 0.1" + Every(1, 12));
+
+        string[] texts = run.screens.Select(screen => screen.Single(l => l.StartsWith("NewsCast")).Substring(10)).ToArray();
+        Assert.All(texts, text => Assert.Equal(50, text.Length));
+        for (int i = 1; i < texts.Length; i++)
+        {
+            int shift = Enumerable.Range(0, 50).First(k => texts[i].StartsWith(texts[i - 1].Substring(k)));
+            Assert.InRange(shift, 8, 10);
+        }
+        Assert.Contains("Twitter: #Valbevik", texts[3]);
+        Assert.Contains("---- Athletes succesfully", texts[11]);
+    }
+
+    [Fact]
+    public void TheSubmarinePatrolsItsNodesFiresTorpedoesAtTheNearestHeroAndDropsMinesThatGoOffAfterFiveSeconds()
+    {
+        var run = new StartRun(StartRun.Wave + ";" + StartRun.Wave + ";" + StartRun.Wave + ";" + StartRun.Join("5") + Every(0.5f, 24));
+
+        var nodes = new[] { new Vector3(-5, 0, 4), new Vector3(5, 0, 4), new Vector3(0, 0, -3) };
+        Assert.Contains(run.screens, screen => nodes.Any(node => Vector3.Distance(StartRun.Position(screen.Single(l => l.StartsWith("submarine"))), node) < 2.5f));
+        int fired = run.screens.FindIndex(screen => screen.Any(l => l.StartsWith("Torpedo(Clone)")));
+        float Gap(int i) => Vector3.Distance(run.Position(i, "Torpedo(Clone)"), run.Position(i, "Hero 5"));
+        Assert.True(Gap(fired + 2) < Gap(fired + 1) && Gap(fired + 1) < Gap(fired));
+        string mine = run.Line(5, "Mine(Clone)");
+        Assert.Equal(new[] { 5, 6, 7, 8, 9, 10, 11, 12, 13, 14 }, Enumerable.Range(0, 24).Where(i => run.screens[i].Contains(mine)));
+    }
 }
