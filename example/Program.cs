@@ -74,10 +74,10 @@ public static class Program
 
         GameObject airplaneNodes = Make("AirplaneNodes", 0, 0);
         GameObject corners = Make("CornerNodes", 0, 0, airplaneNodes.transform);
-        Make("Corner 1", -7, -4, corners.transform);
-        Make("Corner 2", 7, -4, corners.transform);
-        Make("Corner 3", 7, 5, corners.transform);
-        Make("Corner 4", -7, 5, corners.transform);
+        Make("Corner 1", -9, -4, corners.transform);
+        Make("Corner 2", 9, -4, corners.transform);
+        Make("Corner 3", 9, 5, corners.transform);
+        Make("Corner 4", -9, 5, corners.transform);
         GameObject resting = Make("RestingNodes", 0, 0, airplaneNodes.transform);
         Make("Rest 1", -4, 6, resting.transform);
         Make("Rest 2", 4, 6, resting.transform);

@@ -216,4 +216,45 @@ public class JobTests
         string mine = run.Line(5, "Mine(Clone)");
         Assert.Equal(new[] { 5, 6, 7, 8, 9, 10, 11, 12, 13, 14 }, Enumerable.Range(0, 24).Where(i => run.screens[i].Contains(mine)));
     }
+
+    [Fact]
+    public void TheAirplaneBombsInCornerAndStraightPassesRestsAndStartsOver()
+    {
+        var run = new StartRun(string.Join(";", Enumerable.Repeat(StartRun.Wave, 4)) + Every(0.5f, 125));
+
+        string bomb = run.Line(0, "TimeBomb(Clone)");
+        int gone = run.screens.FindIndex(screen => !screen.Contains(bomb));
+        Assert.Equal(9, gone);
+        Assert.Contains(bomb.Replace("TimeBomb", "part_explosion"), run.screens[gone]);
+        Assert.Equal(17, run.screens.SelectMany(screen => screen.Where(l => l.StartsWith("CarpetBomb(Clone)"))).Distinct().Count());
+        int rest = Enumerable.Range(0, 115).First(i => Enumerable.Range(i, 8).All(j => run.Position(j, "airplane") == run.Position(i, "airplane")));
+        Assert.True(Vector3.Distance(run.Position(rest, "airplane"), new Vector3(4, 0, 6)) < 1.1f);
+        Assert.Contains(run.screens.Skip(rest + 8), screen => screen.Any(l => l.StartsWith("TimeBomb(Clone)")));
+    }
+
+    [Fact]
+    public void TheBuildingKnockedOutSinksWaitsFiveSecondsAndRisesBack()
+    {
+        var run = new StartRun(StartRun.Join("6") + ";" + StartRun.Press("A") + Every(1, 9));
+
+        Assert.InRange(run.Position(0, "Building").y, -1.9f, -0.1f);
+        for (int i = 1; i < 6; i++) Assert.Equal(-2.02f, run.Position(i, "Building").y);
+        Assert.True(run.Position(6, "Building").y > -2);
+        Assert.Equal("Building (3.00, 0.00, 3.00)", run.Line(8, "Building"));
+    }
+
+    [Fact]
+    public void HitsShakeTheCameraBackToRestAndExplosionsFlareTheExposureBackTo14()
+    {
+        var run = new StartRun(string.Join(";", Enumerable.Repeat(StartRun.Wave, 4)) + ";" + StartRun.Join("1") + Every(0.5f, 64));
+
+        string[] cameras = run.screens.Select(screen => screen[0].Substring(screen[0].IndexOf("camera"))).ToArray();
+        float[] exposures = cameras.Select(c => float.Parse(c.Split(' ').Last(), System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        Assert.Contains(cameras, c => !c.StartsWith("camera (0.00, 10.00, -8.00)"));
+        Assert.Equal("camera (0.00, 10.00, -8.00) exposure 1.40", cameras.Last());
+        int flare = Array.FindIndex(exposures, e => e < 1.4f);
+        Assert.InRange(exposures[flare], 0.5f, 0.55f);
+        Assert.True(exposures[flare + 1] > exposures[flare] && exposures[flare + 2] > exposures[flare + 1]);
+        Assert.Equal(1.4f, exposures[60]);
+    }
 }
