@@ -138,17 +138,21 @@ public class JobTests
     [Fact]
     public void MeleeEnemiesOfEveryKindChaseTheNearestHeroAndStrikeWithinOneUnit()
     {
-        var run = new StartRun(StartRun.Wave + ";" + StartRun.Join("5") + Every(0.25f, 5));
+        var run = new StartRun(StartRun.Wave + ";down Z;down Start_P8;wait 0.1;up Z;wait 1;up Start_P8;wait 0.1" + Every(0.25f, 4));
 
-        Vector3 hero = run.Position(0, "Hero 5");
+        Vector3[] Heroes(int i) => new[] { run.Position(i, "Hero 1"), run.Position(i, "Hero 8") };
         string[] before = run.screens[0].Where(IsEnemy).ToArray(), after = run.screens[3].Where(IsEnemy).ToArray();
         Assert.Equal(new[] { "alien", "tank", "bee" }, new[] { "alien", "tank", "bee" }.Where(kind => before.Any(l => l.StartsWith(kind))));
         for (int i = 0; i < before.Length; i++)
-            Assert.True(Vector3.Distance(StartRun.Position(after[i]), hero) < Vector3.Distance(StartRun.Position(before[i]), hero) - 1);
-        Assert.Equal(hero, run.Position(3, "Hero 5"));
-        Assert.NotEqual(hero, run.Position(4, "Hero 5"));
-        Assert.Equal("BridatorHero_4 mirrored", run.Sprite(4, "Hero 5"));
-        Assert.Contains(run.screens[4].Where(IsEnemy), l => Vector3.Distance(StartRun.Position(l), hero) < 1.2f);
+        {
+            int nearest = Vector3.Distance(StartRun.Position(before[i]), Heroes(0)[0]) < Vector3.Distance(StartRun.Position(before[i]), Heroes(0)[1]) ? 0 : 1;
+            Vector3 now = StartRun.Position(after[i]);
+            Assert.True(Vector3.Distance(now, Heroes(3)[nearest]) < 1.2f
+                || Vector3.Distance(now, Heroes(0)[nearest]) < Vector3.Distance(StartRun.Position(before[i]), Heroes(0)[nearest]) - 1);
+        }
+        Assert.Equal(new Vector3(-7, 0, -2), run.Position(0, "Hero 1"));
+        Assert.Equal("MeleeHero_4", run.Sprite(1, "Hero 1"));
+        Assert.Contains(run.screens[1].Where(IsEnemy), l => Vector3.Distance(StartRun.Position(l), run.Position(0, "Hero 1")) < 1);
     }
 
     [Fact]

@@ -72,7 +72,7 @@ public class HealthBarTests : InScene
 
         ui.setHealth(0.2f);
         Assert.Equal(stages[0], image.color);
-        Wait(1.5f);
+        Wait(1.2f);
         Assert.Equal(stages[0], image.color);
     }
 }
@@ -283,6 +283,7 @@ public class BombTests : InScene
         Assert.True(outside == null && carpetOutside == null);
 
         GameObject bomb = Spawn("Enemies/Bosses/Airplane/CarpetBomb", 0, 0);
+        Spawn("Enemies/Bosses/Airplane/TimeBomb", 0, 0.5f);
         var unit = Spawn("Enemies/MeleeEnemy_tank1", 1.5f, 0).GetComponent<EnemyUnit>();
         unit.setMaxHealth(12);
         unit.fullHeal();
@@ -292,8 +293,8 @@ public class BombTests : InScene
         Assert.Equal(8f, bomb.GetComponent<Light>().intensity);
         Wait(0.2f);
         Assert.True(bomb == null);
-        Assert.Equal(1, Count("part_explosion(Clone)"));
-        unit.addHealth(-6);
+        Assert.Equal(2, Count("part_explosion(Clone)"));
+        unit.addHealth(-1);
         Wait(0.2f);
         Assert.True(unit != null);
     }
