@@ -22,9 +22,9 @@ namespace UnityEngine
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public void Normalize() { this = normalized; }
 
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-        public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
-        public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+        internal static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+        internal static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
+        internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
         /// <summary>Turns current toward target by at most maxRadiansDelta, changing its length by at most maxMagnitudeDelta.</summary>
@@ -55,7 +55,7 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Vector3 v && this == v; }
         public override int GetHashCode() { return HashCode.Combine(x, y, z); }
         public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
-        public string ToString(string format) { return string.Format("({0}, {1}, {2})", x.ToString(format), y.ToString(format), z.ToString(format)); }
+        internal string ToString(string format) { return string.Format("({0}, {1}, {2})", x.ToString(format), y.ToString(format), z.ToString(format)); }
 
         internal N.Vector3 Numeric { get { return new N.Vector3(x, y, z); } }
         internal static Vector3 From(N.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
@@ -87,7 +87,7 @@ namespace UnityEngine
             return From(N.Quaternion.Normalize(N.Quaternion.CreateFromRotationMatrix(m)));
         }
 
-        public static Quaternion Inverse(Quaternion q) { return From(N.Quaternion.Inverse(q.Numeric)); }
+        internal static Quaternion Inverse(Quaternion q) { return From(N.Quaternion.Inverse(q.Numeric)); }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) { return From(N.Quaternion.Multiply(a.Numeric, b.Numeric)); }
         public static Vector3 operator *(Quaternion q, Vector3 v) { return Vector3.From(N.Vector3.Transform(v.Numeric, q.Numeric)); }
@@ -124,15 +124,15 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float Deg2Rad = (float)(Math.PI / 180);
-        public const float Rad2Deg = (float)(180 / Math.PI);
+        internal const float Deg2Rad = (float)(Math.PI / 180);
+        internal const float Rad2Deg = (float)(180 / Math.PI);
 
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Max(int a, int b) { return Math.Max(a, b); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
         public static int Min(int a, int b) { return Math.Min(a, b); }
         public static float Min(float a, float b) { return Math.Min(a, b); }
-        public static float Clamp(float v, float min, float max) { return Math.Min(max, Math.Max(min, v)); }
+        internal static float Clamp(float v, float min, float max) { return Math.Min(max, Math.Max(min, v)); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp(t, 0, 1); }

@@ -80,7 +80,7 @@ namespace UnityEngine
 
         public Transform transform { get { return (Transform)components[0]; } }
         public bool activeSelf { get { return _active; } }
-        public bool activeInHierarchy { get { return inScene && !destroyed && _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        internal bool activeInHierarchy { get { return inScene && !destroyed && _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
         public void SetActive(bool value)
         {
@@ -248,7 +248,7 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
+        internal Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = new Vector3(1, 1, 1);
 
         public Transform parent

@@ -45,8 +45,8 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform;
-        public Collider collider;
-        public Vector3 point;
+        internal Collider collider;
+        internal Vector3 point;
         public float distance;
     }
 
