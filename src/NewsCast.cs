@@ -50,8 +50,8 @@ public class NewsCast : MonoBehaviour {
 			screentxt += currentChar;
 			// keep screentxt only the right size
 			while(screentxt.Length > 50){
-				// Drops the oldest characters past 50, giving a fixed-width window that scrolls
-				// left.
+				// Drops the oldest character once past 50, giving a fixed-width window that
+				// scrolls left.
 				screentxt = screentxt.Substring(1, screentxt.Length - 1);
 			}
 			if(text.Length == 0){
