@@ -79,6 +79,7 @@ public class StartRun
     public string Sprite(int screen, string name)
     {
         string line = Line(screen, name);
-        return line.Substring(_position.Match(line).Index + _position.Match(line).Length).Trim();
+        Match position = _position.Match(line);
+        return line.Substring(position.Index + position.Length).Trim();
     }
 }

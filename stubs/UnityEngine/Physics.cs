@@ -46,7 +46,6 @@ namespace UnityEngine
     {
         public Transform transform;
         internal Collider collider;
-        internal Vector3 point;
         public float distance;
     }
 
@@ -61,14 +60,15 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit { distance = float.MaxValue };
+            direction = direction.normalized;
             foreach (SphereCollider c in Colliders())
             {
                 Vector3 m = origin - c.worldCenter;
                 float r = c.worldRadius;
                 if (m.sqrMagnitude <= r * r) continue;
-                float t = Enter(m, direction.normalized, r);
+                float t = Enter(m, direction, r);
                 if (t >= 0 && t <= maxDistance && t < hitInfo.distance)
-                    hitInfo = new RaycastHit { transform = c.transform, collider = c, distance = t, point = origin + direction.normalized * t };
+                    hitInfo = new RaycastHit { transform = c.transform, collider = c, distance = t };
             }
             return hitInfo.collider != null;
         }
@@ -83,14 +83,15 @@ namespace UnityEngine
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance)
         {
             var hits = new List<RaycastHit>();
+            direction = direction.normalized;
             foreach (SphereCollider c in Colliders())
             {
                 Vector3 m = origin - c.worldCenter;
                 float r = c.worldRadius, reach = r + radius;
                 if (m.sqrMagnitude < r * r) continue;
-                float t = m.sqrMagnitude <= reach * reach ? 0 : Enter(m, direction.normalized, reach);
+                float t = m.sqrMagnitude <= reach * reach ? 0 : Enter(m, direction, reach);
                 if (t >= 0 && t <= maxDistance)
-                    hits.Add(new RaycastHit { transform = c.transform, collider = c, distance = t, point = origin + direction.normalized * t });
+                    hits.Add(new RaycastHit { transform = c.transform, collider = c, distance = t });
             }
             return hits.ToArray();
         }

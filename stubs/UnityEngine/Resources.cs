@@ -1,7 +1,6 @@
 // Stand-in for Unity: Resources.Load reading the text prefabs and placeholder images shipped in the
 // program's Resources folder, and the serialized fields that prefabs set and Instantiate copies.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
