@@ -5,7 +5,7 @@ public class EnemyUnit : Unit {
 	protected override void OnKnockOut ()
 	{
 		// Invoke finds Death by name, so renaming Death silently breaks it.
-		Invoke("Death", .1f);
+		if (!IsInvoking("Death")) Invoke("Death", .1f);
 	}
 	
 	public void Death(){

@@ -6,7 +6,7 @@ using Xunit;
 public class UnitTests : InScene
 {
     [Fact]
-    public void HealthIsClampedToItsMaximumAndAKnockedOutEnemyGoesAfterATenthAndIsCounted()
+    public void HealthIsClampedToItsMaximumAndAKnockedOutEnemyGoesAfterATenthAndIsCountedOnceForTwoHitsInAFrame()
     {
         GameObject alien = Spawn("Enemies/MeleeEnemy_alien1", 0, 0);
         var unit = alien.GetComponent<EnemyUnit>();
@@ -20,6 +20,7 @@ public class UnitTests : InScene
         Wait(0.2f);
         Assert.True(alien != null);
 
+        unit.addHealth(-1);
         unit.addHealth(-1);
         Wait(0.05f);
         Assert.True(alien != null);

@@ -204,6 +204,11 @@ namespace UnityEngine
             _timers.RemoveAll(t => t.method == methodName && t.routine == null);
         }
 
+        public bool IsInvoking(string methodName)
+        {
+            return _timers.Any(t => t.method == methodName && t.routine == null);
+        }
+
         /// <summary>Runs the named method up to its first yield; the rest follows in later frames.</summary>
         public void StartCoroutine(string methodName)
         {
