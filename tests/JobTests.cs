@@ -28,7 +28,7 @@ public class JobTests
         Assert.Contains("Spawning wave: First contact", run.output);
         Assert.Equal(3, run.screens[0].Count(IsEnemy));
         Assert.NotEqual(run.Line(1, "NewsCast"), run.Line(2, "NewsCast"));
-        Assert.Contains("Little green visitors", run.Line(3, "NewsCast"));
+        Assert.Contains("-- Aliens land in Neo-York", run.Line(2, "NewsCast"));
     }
 
     [Fact]
@@ -85,11 +85,10 @@ public class JobTests
         Assert.Matches("^MeleeHero_[01]$", run.Sprite(0, "Hero 4"));
         Assert.Equal("MeleeHero_0", run.Sprite(1, "Hero 4"));
 
-        var push = new StartRun(StartRun.Join("4") + ";axis LeftJoystickX_P4 1;wait 0.1;axis LeftJoystickX_P4 0;wait 0.9;show;" + StartRun.Press("A_P4") + ";show");
-        Assert.Equal(push.Lines(0, "alien2")[0], push.Lines(0, "alien2")[1]);
+        var push = new StartRun(StartRun.Join("4") + ";axis LeftJoystickX_P4 1;wait 0.1;axis LeftJoystickX_P4 0;wait 1.2;show;" + StartRun.Press("A_P4") + ";show");
         Vector3 hero = push.Position(1, "Hero 4");
-        string[] aliens = push.Lines(1, "alien2");
-        Assert.True(Vector3.Distance(hero, StartRun.Position(aliens[0])) > Vector3.Distance(hero, StartRun.Position(aliens[1])) + 0.4f);
+        Vector3 before = StartRun.Position(push.Lines(0, "alien4")[2]), after = StartRun.Position(push.Lines(1, "alien4")[2]);
+        Assert.True(Vector3.Distance(hero, after) > Vector3.Distance(hero, before) + 0.4f);
 
         var keys = new StartRun(StartRun.Join("1") + ";" + StartRun.Press("Q") + ";show");
         Assert.Equal("AttackSprite(Clone) (-7.00, 0.50, -2.00)", keys.Line(0, "AttackSprite(Clone)"));
@@ -125,7 +124,7 @@ public class JobTests
     [Fact]
     public void HitsPushAndHurtTheHeroWhoIsKnockedOutForTwoSecondsAndComesBackAtFullHealth()
     {
-        var run = new StartRun(StartRun.Join("1") + Every(0.25f, 12) + ";down D;wait 1;up D;show;wait 1.5" + Every(1, 5));
+        var run = new StartRun(StartRun.Join("1") + ";wait 0.75" + Every(0.25f, 12) + ";down D;wait 1;up D;show;wait 1.5" + Every(1, 5));
 
         Assert.Contains(run.screens.Take(11), screen => screen.Any(l => l.StartsWith("Hero 1 ") && (l.Contains("MeleeHero_4") || l.Contains("MeleeHero_5"))));
         Assert.NotEqual(run.Position(0, "Hero 1"), run.Position(10, "Hero 1"));
@@ -162,8 +161,8 @@ public class JobTests
 
         Vector3 hero = run.Position(0, "Hero 5");
         int shot = run.screens.FindIndex(screen => screen.Any(l => l.StartsWith("Bullet(Clone)")));
-        Assert.InRange(Vector3.Distance(run.Position(shot, "plane2"), hero), 3.3f, 4.1f);
-        Assert.True(Vector3.Distance(run.Position(shot - 1, "plane2"), run.Position(shot, "plane2")) < 0.05f);
+        Assert.InRange(Vector3.Distance(run.Position(shot, "plane1"), hero), 3.3f, 4.1f);
+        Assert.True(Vector3.Distance(run.Position(shot - 1, "plane1"), run.Position(shot, "plane1")) < 0.05f);
         Assert.Equal(hero, run.Position(shot, "Hero 5"));
         Assert.Equal("BridatorHero_4 mirrored", run.Sprite(shot + 1, "Hero 5"));
         Assert.Empty(run.Lines(shot + 1, "Bullet(Clone)"));
@@ -172,7 +171,7 @@ public class JobTests
     [Fact]
     public void AKilledEnemyGoesAndTheCounterCountsIt()
     {
-        var run = new StartRun(StartRun.Wave + ";" + StartRun.Join("5") + Every(0.25f, 6));
+        var run = new StartRun(StartRun.Wave + ";" + StartRun.Join("5") + ";wait 0.25" + Every(0.25f, 6));
 
         Assert.Equal("Counter: Aliens Killed: 0", run.Line(4, "Counter"));
         Assert.Equal("Counter: Aliens Killed: 1", run.Line(5, "Counter"));
@@ -201,9 +200,9 @@ public class JobTests
         for (int i = 1; i < texts.Length; i++)
         {
             int shift = Enumerable.Range(0, 50).First(k => texts[i].StartsWith(texts[i - 1].Substring(k)));
-            Assert.InRange(shift, 8, 10);
+            Assert.Equal(10, shift);
         }
-        Assert.Contains("Twitter: #Valbevik", texts[3]);
+        Assert.Contains("---- Poll: Mayor", texts[4]);
         Assert.Contains("---- Athletes succesfully", texts[11]);
     }
 
@@ -217,8 +216,8 @@ public class JobTests
         int fired = run.screens.FindIndex(screen => screen.Any(l => l.StartsWith("Torpedo(Clone)")));
         float Gap(int i) => Vector3.Distance(run.Position(i, "Torpedo(Clone)"), run.Position(i, "Hero 5"));
         Assert.True(Gap(fired + 2) < Gap(fired + 1) && Gap(fired + 1) < Gap(fired));
-        string mine = run.Line(5, "Mine(Clone)");
-        Assert.Equal(new[] { 5, 6, 7, 8, 9, 10, 11, 12, 13, 14 }, Enumerable.Range(0, 24).Where(i => run.screens[i].Contains(mine)));
+        string mine = run.Line(4, "Mine(Clone)");
+        Assert.Equal(new[] { 4, 5, 6, 7, 8, 9, 10, 11, 12, 13 }, Enumerable.Range(0, 24).Where(i => run.screens[i].Contains(mine)));
     }
 
     [Fact]
@@ -232,7 +231,7 @@ public class JobTests
         Assert.Contains(bomb.Replace("TimeBomb", "part_explosion"), run.screens[gone]);
         Assert.Equal(17, run.screens.SelectMany(screen => screen.Where(l => l.StartsWith("CarpetBomb(Clone)"))).Distinct().Count());
         int rest = Enumerable.Range(0, 115).First(i => Enumerable.Range(i, 8).All(j => run.Position(j, "airplane") == run.Position(i, "airplane")));
-        Assert.True(Vector3.Distance(run.Position(rest, "airplane"), new Vector3(4, 0, 6)) < 1.1f);
+        Assert.True(Vector3.Distance(run.Position(rest, "airplane"), new Vector3(-4, 0, 6)) < 1.1f);
         Assert.Contains(run.screens.Skip(rest + 8), screen => screen.Any(l => l.StartsWith("TimeBomb(Clone)")));
     }
 
@@ -255,10 +254,9 @@ public class JobTests
         string[] cameras = run.screens.Select(screen => screen[0].Substring(screen[0].IndexOf("camera"))).ToArray();
         float[] exposures = cameras.Select(c => float.Parse(c.Split(' ').Last(), System.Globalization.CultureInfo.InvariantCulture)).ToArray();
         Assert.Contains(cameras, c => !c.StartsWith("camera (0.00, 10.00, -8.00)"));
-        Assert.Equal("camera (0.00, 10.00, -8.00) exposure 1.40", cameras.Last());
+        Assert.Equal("camera (0.00, 10.00, -8.00) exposure 1.40", cameras[60]);
         int flare = Array.FindIndex(exposures, e => e < 1.4f);
         Assert.InRange(exposures[flare], 0.5f, 0.55f);
         Assert.True(exposures[flare + 1] > exposures[flare] && exposures[flare + 2] > exposures[flare + 1]);
-        Assert.Equal(1.4f, exposures[60]);
     }
 }

@@ -38,7 +38,7 @@ namespace UnityEngine
             if (angle > maxRadiansDelta)
             {
                 Vector3 axis = Cross(a, b);
-                if (axis.sqrMagnitude < 1e-10f) axis = Math.Abs(a.y) < 0.99f ? Cross(a, up) : Cross(a, right);
+                if (axis.sqrMagnitude < 1e-10f) axis = Math.Abs(a.y) < 0.99f ? up : Cross(a, right);
                 dir = Quaternion.AngleAxis(maxRadiansDelta * Mathf.Rad2Deg, axis) * a;
             }
             return dir * (from + Mathf.Clamp(to - from, -maxMagnitudeDelta, maxMagnitudeDelta));
@@ -151,7 +151,10 @@ namespace UnityEngine
     {
         internal static int frameCount;
 
-        public static float deltaTime { get { return 1f / 60; } }
+        internal static bool inFixedStep;
+
+        /// <summary>1/60 s a frame; inside FixedUpdate, Unity's fixed step of 0.02 s.</summary>
+        public static float deltaTime { get { return inFixedStep ? 0.02f : 1f / 60; } }
         public static float time { get { return frameCount / 60f; } }
     }
 

@@ -137,7 +137,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>One frame: Start, FixedUpdate, the physics step, Update, due invokes and coroutines, LateUpdate, then the destroys.</summary>
+        /// <summary>One frame: Start, FixedUpdate on each fixed step, the physics step, Update, due invokes and coroutines, LateUpdate, then the destroys.</summary>
         public static void Frame()
         {
             Time.frameCount++;
@@ -147,7 +147,11 @@ namespace UnityEngine
                 b.started = true;
                 Scene.Send(b, "Start");
             }
-            foreach (MonoBehaviour b in Scene.Live(true)) Scene.Send(b, "FixedUpdate");
+            // Fixed steps of 0.02 s, as many as fit into the time the frames have covered: 5 in every 6 frames.
+            Time.inFixedStep = true;
+            for (int step = (Time.frameCount - 1) * 5 / 6; step < Time.frameCount * 5 / 6; step++)
+                foreach (MonoBehaviour b in Scene.Live(true)) Scene.Send(b, "FixedUpdate");
+            Time.inFixedStep = false;
             foreach (GameObject go in Scene.objects.ToList())
                 if (go.activeInHierarchy && go.GetComponent<Rigidbody>() is Rigidbody body) body.Step();
             foreach (MonoBehaviour b in Scene.Live(true)) Scene.Send(b, "Update");
