@@ -1,5 +1,5 @@
-using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -23,7 +23,7 @@ public abstract class InScene
 
     protected static void Wait(float seconds)
     {
-        for (int i = (int)Math.Round(seconds * 60); i > 0; i--) FrameLoop.Frame();
+        Run("wait " + seconds.ToString(CultureInfo.InvariantCulture));
     }
 
     /// <summary>Runs input commands (';' between them) as the start's users type them.</summary>
