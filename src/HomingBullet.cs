@@ -37,6 +37,8 @@ public class HomingBullet : MonoBehaviour
 
             if (target != null)
             {
+                if (this._lastRotation == Vector3.zero)
+                    this._lastRotation = transform.forward;
                 Vector3 newRotation = RotateToTarget();
 
                 // The change of heading between frames is used to slow the bullet while turning.
@@ -83,6 +85,8 @@ public class HomingBullet : MonoBehaviour
             float minDist = float.MaxValue;
             foreach (RaycastHit hit in hits)
             {
+                if (hit.transform.GetComponent<Unit>() == null)
+                    continue;
                 if (gameObject == null)
                 {
                     gameObject = hit.transform.gameObject;

@@ -62,8 +62,8 @@ public class NewsCast : MonoBehaviour {
 	}
 
 	void sayIdleMessage(){
-		// Random.value can be 1, which would give an index equal to Count.
-		AddItem (idleList [Mathf.FloorToInt (Random.value * idleList.Count)]);
+		// Random.value can be 1, so the index is capped at the last headline.
+		AddItem (idleList [Mathf.Min (Mathf.FloorToInt (Random.value * idleList.Count), idleList.Count - 1)]);
 	}
 
 	public static void AddItem(string str){

@@ -102,7 +102,8 @@ public class ScreenShake : MonoBehaviour {
 
     public void StopShaking() {
         CancelInvoke("CameraShake");
-        mainCamera.transform.position = originalCameraPosition;
+        mainCamera.transform.localPosition = originalCameraPosition;
+        shakeAmount = 0;
         _isShaking = false;
     }
 }

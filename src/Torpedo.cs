@@ -27,6 +27,8 @@ public class Torpedo : Attack {
             target = GetTarget();
         if (target != null)
         {
+            if (_lastRotation == Vector3.zero)
+                _lastRotation = transform.forward;
             Vector3 currentRotation = RotateToTarget();
             // A larger turn this frame gives a larger difference and slows the torpedo in
             // MoveForward.

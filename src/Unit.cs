@@ -156,10 +156,12 @@ public class Unit : MonoBehaviour {
 
         renderer.material.color = Color.white;
         yield return new WaitForSeconds(0.10f);
+        Destroy(renderer.material);
         renderer.material = _originalSharedMaterial;
         yield return new WaitForSeconds(0.05f);
         renderer.material.color = Color.white;
         yield return new WaitForSeconds(0.07f);
+        Destroy(renderer.material);
         renderer.material = _originalSharedMaterial;
     }
 

@@ -205,9 +205,12 @@ public class NewsCastTests : InScene
 public class ScreenEffectTests : InScene
 {
     [Fact]
-    public void AWeakerShakeKeepsTheStrengthAStrongerOneRaisesItAndTheCameraReturnsToRest()
+    public void AWeakerShakeKeepsTheStrengthAStrongerOneRaisesItAndTheCameraReturnsToRestUnderItsRigAndTheNextShakeStartsAfresh()
     {
         Transform camera = MakeCamera().transform;
+        var rig = new GameObject("Rig");
+        rig.transform.position = new Vector3(0, 1, 0);
+        camera.parent = rig.transform;
         Vector3 rest = camera.position;
         float Largest(int frames)
         {
@@ -229,6 +232,8 @@ public class ScreenEffectTests : InScene
         Assert.InRange(Largest(15), 0.02f, 0.074f);
         Wait(0.1f);
         Assert.Equal(rest, camera.position);
+        ScreenShake.instance.Shake(0.005f);
+        Assert.InRange(Largest(15), 0.001f, 0.01f);
     }
 
     [Fact]
@@ -325,10 +330,13 @@ public class ProjectileTests : InScene
     }
 
     [Fact]
-    public void AHomingBulletKeepsItsTargetAndATorpedoTakesTheNearestPlayer()
+    public void AHomingBulletKeepsItsTargetThenTakesTheNearestUnitPastAPlainColliderAndATorpedoTakesTheNearestPlayer()
     {
         GameObject far = Spawn("Enemies/MeleeEnemy_alien1", 0, -10);
-        GameObject near = Spawn("Enemies/MeleeEnemy_alien2", 0, 12);
+        GameObject near = Spawn("Enemies/MeleeEnemy_alien2", 0, 24);
+        var wall = new GameObject("Wall");
+        wall.transform.position = new Vector3(0, 0, 20);
+        wall.AddComponent<SphereCollider>();
         var bullet = Spawn("HomingBullet", 0, 0).GetComponent<HomingBullet>();
         bullet.target = far;
         Wait(0.45f);
