@@ -201,14 +201,14 @@ public class AirplaneBoss : Enemy {
 
     private Transform GetRandomRestingNode()
     {
-        // Random.value can return 1, so the index is capped at the last node.
-        int index = Mathf.Min(Mathf.FloorToInt(Random.value * _restingNodes.Length), _restingNodes.Length - 1);
+        // Random.Range's int form leaves out its maximum, so the index stays below Length.
+        int index = Random.Range(0, _restingNodes.Length);
         return _restingNodes[index];
     }
 
     private Transform GetRandomCornerNode(Transform node)
     {
-        int index = Mathf.Min(Mathf.FloorToInt(Random.value * _cornerNodes.Length), _cornerNodes.Length - 1);
+        int index = Random.Range(0, _cornerNodes.Length);
         // Rerolls until the node differs from the one given, unless there is only one corner node.
         if (_cornerNodes[index] == node && _cornerNodes.Length > 1)
             return GetRandomCornerNode(node);

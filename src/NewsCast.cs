@@ -62,8 +62,8 @@ public class NewsCast : MonoBehaviour {
 	}
 
 	void sayIdleMessage(){
-		// Random.value can be 1, so the index is capped at the last headline.
-		AddItem (idleList [Mathf.Min (Mathf.FloorToInt (Random.value * idleList.Count), idleList.Count - 1)]);
+		// Random.Range's int form leaves out its maximum, so the index stays below Count.
+		AddItem (idleList [Random.Range (0, idleList.Count)]);
 	}
 
 	public static void AddItem(string str){

@@ -103,7 +103,7 @@ public class SubmarineBoss : Enemy {
         // The closest node is computed but not used; the pick is uniformly random and may repeat
         // the current node.
         Transform closest = FindClosestNode(_nodes);
-        int index = UnityEngine.Mathf.Min(UnityEngine.Mathf.FloorToInt(UnityEngine.Random.value * _nodes.Length), _nodes.Length - 1);
+        int index = UnityEngine.Random.Range(0, _nodes.Length);
         return _nodes[index];
     }
 	

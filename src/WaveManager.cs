@@ -75,7 +75,7 @@ public class WaveManager : MonoBehaviour {
         // One broadcast message is picked at random. With no messages, the wave name is announced
         // instead.
         if(wave.broadcastMessages.Length > 0) {
-            var index = Mathf.Min(Mathf.FloorToInt(Random.value * wave.broadcastMessages.Length), wave.broadcastMessages.Length - 1);
+            var index = Random.Range(0, wave.broadcastMessages.Length);
             NewsCast.AddItem(wave.broadcastMessages[index]);
         } else {
             NewsCast.AddItem(wave.name);
@@ -94,7 +94,7 @@ public class WaveManager : MonoBehaviour {
     }
 
     private void MoveToRandomSpawnPoint(GameObject obj) {
-        var index = Mathf.Min(Mathf.FloorToInt(Random.value * spawnPoints.Length), spawnPoints.Length - 1);
+        var index = Random.Range(0, spawnPoints.Length);
         obj.transform.position = spawnPoints[index].transform.position;
     }
 

@@ -144,6 +144,9 @@ namespace UnityEngine
         private static System.Random _random = new System.Random(1234);
 
         public static float value { get { return (float)_random.NextDouble(); } }
+
+        /// <summary>An int from min up to max, max left out; it draws as value does.</summary>
+        public static int Range(int min, int max) { return min + (int)(_random.NextDouble() * (max - min)); }
     }
 
     /// <summary>Frames are a fixed 1/60 s; the frame loop advances the count.</summary>
