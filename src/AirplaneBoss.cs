@@ -31,10 +31,10 @@ public class AirplaneBoss : Enemy {
 
     private void ParseRestingNodes(GameObject holder)
     {
-        Transform catRest = holder.transform.FindChild("RestingNodes");
+        Transform restingNodeHolder = holder.transform.FindChild("RestingNodes");
         // GetComponentsInChildren includes the parent itself first, so index 0 is removed to keep
         // only the child nodes.
-        _restingNodes = catRest.transform.GetComponentsInChildren<Transform>();
+        _restingNodes = restingNodeHolder.transform.GetComponentsInChildren<Transform>();
         List<Transform> list = new List<Transform>(_restingNodes);
         list.RemoveAt(0);
         _restingNodes = list.ToArray();
@@ -42,8 +42,8 @@ public class AirplaneBoss : Enemy {
 
     private void ParseCornerNodes(GameObject holder)
     {
-        Transform catWait = holder.transform.FindChild("CornerNodes");
-        _cornerNodes = catWait.transform.GetComponentsInChildren<Transform>();
+        Transform cornerNodeHolder = holder.transform.FindChild("CornerNodes");
+        _cornerNodes = cornerNodeHolder.transform.GetComponentsInChildren<Transform>();
         List<Transform> list = new List<Transform>(_cornerNodes);
         list.RemoveAt(0);
         _cornerNodes = list.ToArray();

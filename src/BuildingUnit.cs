@@ -26,31 +26,31 @@ public class BuildingUnit : Unit {
 
     public void Destroying() {
         var quakeAmount = Random.value * 0.1f - 0.05f;
-        var cameraPosition = gameObject.transform.position;
-        cameraPosition.y -= 0.02f;
-        cameraPosition.x += quakeAmount;
+        var buildingPosition = gameObject.transform.position;
+        buildingPosition.y -= 0.02f;
+        buildingPosition.x += quakeAmount;
         // The same random offset goes to x and z, so the jitter runs diagonally.
-        cameraPosition.z += quakeAmount;
-        gameObject.transform.position = cameraPosition;
+        buildingPosition.z += quakeAmount;
+        gameObject.transform.position = buildingPosition;
        
         // The threshold is absolute. A building at y 0 takes 100 steps, or 10 s, to sink, and 20
         // steps, or 2 s, to rise back.
-        if(cameraPosition.y <= -2) {
+        if(buildingPosition.y <= -2) {
             CancelInvoke("Destroying");
             InvokeRepeating("Rebuilding", 5f, 0.1f);
         }
     }
 
     public void Rebuilding() {
-        var cameraPosition = gameObject.transform.position;
+        var buildingPosition = gameObject.transform.position;
         // X and z are reset on each rise step, which undoes the jitter drift.
-        cameraPosition.x = _originalPosition.x;
-        cameraPosition.z = _originalPosition.z;
+        buildingPosition.x = _originalPosition.x;
+        buildingPosition.z = _originalPosition.z;
 
-        cameraPosition.y += 0.1f;
-        gameObject.transform.position = cameraPosition;
+        buildingPosition.y += 0.1f;
+        gameObject.transform.position = buildingPosition;
        
-        if(cameraPosition.y >= _originalPosition.y) {
+        if(buildingPosition.y >= _originalPosition.y) {
             CancelInvoke("Rebuilding");
             gameObject.transform.position = _originalPosition;
             fullHeal();

@@ -19,9 +19,9 @@ public class Controller : MonoBehaviour {
         _unit = unit;
     }
 
-    public void setAttack(Attack unit)
+    public void setAttack(Attack attack)
     {
-        _attack = unit;
+        _attack = attack;
     }
 	
 	// Update is called once per frame

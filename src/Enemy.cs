@@ -49,7 +49,7 @@ public class Enemy : Controller {
     }
     #endregion
 
-    #region Pointless Methods
+    #region Attack Methods
     public void AttackTarget(GameObject target)
     {
         RotateToTarget(target);

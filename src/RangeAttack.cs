@@ -23,9 +23,9 @@ public class RangeAttack : Attack
         Vector3 newPos = transform.position + direction;
         projectile.transform.position = newPos;
 
-        Vector3 _lastRotation = newPos - transform.position;
-        projectile.transform.rotation = Quaternion.LookRotation(_lastRotation);
+        Vector3 bulletRotation = newPos - transform.position;
+        projectile.transform.rotation = Quaternion.LookRotation(bulletRotation);
 
-        Vector3 newRotation = Vector3.RotateTowards(transform.forward, _lastRotation, 1f, 0.0f);
+        Vector3 newRotation = Vector3.RotateTowards(transform.forward, bulletRotation, 1f, 0.0f);
     }
 }

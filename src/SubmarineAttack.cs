@@ -17,15 +17,15 @@ public class SubmarineAttack : Attack {
     private void DropMines()
     {
         // Prefab paths here begin with "Bosses/", not "Enemies/Bosses/" as the airplane's do.
-        GameObject timeBomb = Instantiate(Resources.Load("Bosses/Submarine/Mine")) as GameObject;
-        timeBomb.transform.position = transform.position;
+        GameObject mine = Instantiate(Resources.Load("Bosses/Submarine/Mine")) as GameObject;
+        mine.transform.position = transform.position;
     }
 
     private void FireTorpedo()
     {
-        GameObject carpetBomb = Instantiate(Resources.Load("Bosses/Submarine/Torpedo")) as GameObject;
-        carpetBomb.transform.position = transform.position;
-        carpetBomb.transform.rotation = transform.rotation;
+        GameObject torpedo = Instantiate(Resources.Load("Bosses/Submarine/Torpedo")) as GameObject;
+        torpedo.transform.position = transform.position;
+        torpedo.transform.rotation = transform.rotation;
     }
 
     public override bool DefaultAttack()

@@ -82,9 +82,9 @@ public class TheRodeo : Attack
     /// </summary>
     public void SpawnBullet()
     {
-        GameObject _projectile = Instantiate(Resources.Load("Bullet")) as GameObject;
-        _projectile.transform.position = transform.position;
-        Bullet bullet = _projectile.GetComponent<Bullet>();
+        GameObject projectile = Instantiate(Resources.Load("Bullet")) as GameObject;
+        projectile.transform.position = transform.position;
+        Bullet bullet = projectile.GetComponent<Bullet>();
         // Short lifetime of 0.6 seconds limits these bullets to about 36 frames of travel.
         bullet.destroyAfterSeconds = 0.6f;
     }

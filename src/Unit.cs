@@ -107,29 +107,29 @@ public class Unit : MonoBehaviour {
         ScreenShake.instance.Shake(0.01f);
         StartCoroutine("HitAnimation");
 
-        var normalizedAttackDirection = Vector3.zero;
+        var knockback = Vector3.zero;
         // Knockback is the unit vector from the hit origin toward this unit, scaled by intensity:
         // 8, 13, 20 or 28.
         switch(hit.hitIntensity) {
             case HitIntensity.Weak:
-                normalizedAttackDirection = (transform.position - hit.origin).normalized * 8;
+                knockback = (transform.position - hit.origin).normalized * 8;
                 break;
             case HitIntensity.Normal:
-                normalizedAttackDirection = (transform.position - hit.origin).normalized * 13;
+                knockback = (transform.position - hit.origin).normalized * 13;
                 break;
             case HitIntensity.Strong:
-                normalizedAttackDirection = (transform.position - hit.origin).normalized * 20;
+                knockback = (transform.position - hit.origin).normalized * 20;
                 break;
             case HitIntensity.Super:
-                normalizedAttackDirection = (transform.position - hit.origin).normalized * 28;
+                knockback = (transform.position - hit.origin).normalized * 28;
                 break;
         }
 
         // Depth is doubled. A Normal hit from the left pushes x by 13, and one from lower z pushes
         // z by 26.
-        normalizedAttackDirection.z *= 2;
+        knockback.z *= 2;
 
-        addVelocity(normalizedAttackDirection);
+        addVelocity(knockback);
         addHealth(-hit.damage);
     }
     protected virtual void OnKnockOut() {
