@@ -60,7 +60,7 @@ public class BridatorCharacter : Attack {
                 // For i = 0..4 the offsets run from pure sideways (x = 1, y = 0) to mostly
                 // backward (x = 0.2, y = 0.8), mirrored left and right.
                 float x = 1 - ((float)i / amount);
-                float y = (float)i / (float)amount;
+                float y = (float)i / amount;
                 Vector3 forwardSummon = -transform.forward * y;
                 Vector3 sideSummon = transform.right * x;
                 SpawnBullet(sideSummon + forwardSummon, target);
@@ -98,7 +98,6 @@ public class BridatorCharacter : Attack {
         bullet.transform.position = spawnPoint;
         Vector3 bulletRotation = spawnPoint - transform.position;
         bullet.transform.rotation = Quaternion.LookRotation(bulletRotation);
-        Vector3 bulletLook = Vector3.RotateTowards(transform.forward, bulletRotation, 1, 0);
         bullet.GetComponent<HomingBullet>().target = target;
     }
 }

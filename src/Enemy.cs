@@ -44,8 +44,7 @@ public class Enemy : Controller {
 
     public GameObject[] GetAllActivePlayers()
     {
-        GameObject[] activePlayers = GameObject.FindGameObjectsWithTag("Player");
-        return activePlayers;
+        return GameObject.FindGameObjectsWithTag("Player");
     }
     #endregion
 

@@ -28,7 +28,7 @@ public class KeyboardController : GamepadController {
         }
 
         if(Input.GetKey(KeyCode.D)) {
-            _unit.addVelocity(new Vector3(0.64f, 0, -0));
+            _unit.addVelocity(new Vector3(0.64f, 0, 0));
         }
 
         if(Input.GetKey(KeyCode.W)) {
@@ -36,7 +36,7 @@ public class KeyboardController : GamepadController {
         }
 
         if(Input.GetKey(KeyCode.S)) {
-            _unit.addVelocity(new Vector3(-0, 0, -0.64f));
+            _unit.addVelocity(new Vector3(0, 0, -0.64f));
         }
 
         // These use GetKey, not GetKeyDown, so the timer start is requested again on every frame

@@ -25,7 +25,5 @@ public class RangeAttack : Attack
 
         Vector3 bulletRotation = newPos - transform.position;
         projectile.transform.rotation = Quaternion.LookRotation(bulletRotation);
-
-        Vector3 newRotation = Vector3.RotateTowards(transform.forward, bulletRotation, 1f, 0.0f);
     }
 }

@@ -22,7 +22,7 @@ public class SplashFade : MonoBehaviour
         {
             UnityEngine.UI.Image img = gameObject.GetComponent<UnityEngine.UI.Image>();
             Color oldColor = img.color;
-            Color newColor = new Color(oldColor.r, oldColor.g, oldColor.b, oldColor.a - 1 * Time.deltaTime * 0.5f);
+            Color newColor = new Color(oldColor.r, oldColor.g, oldColor.b, oldColor.a - Time.deltaTime * 0.5f);
             img.color = newColor;
             // Alpha falls 0.5 per second, so from 1 it passes -1 after about four seconds.
             if (newColor.a < -1)
